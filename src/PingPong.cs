@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class PingPong : MonoBehaviour {
+	public float delay;
+	public float duration = 1.0f;
+	public Vector3 endOffset;
+	Vector3 startPos;
+	Vector3 endPos;
+	Vector3 delta;
+	string state = "initialize";
+	
+	void Start () {
+		startPos = transform.position;
+		endPos = startPos + endOffset;
+		state = "ready";
+	}
+	
+	void Update () {
+		transform.position += delta * Time.deltaTime;
+	}
+	
+	void OnEnable () {
+		// Skips the first enable, which Unity runs before Start records startPos.
+		if (state == "initialize") {
+			return;
+		}
+		transform.position = startPos;
+		// Covers endOffset in duration seconds, e.g. (0,10,0) over 2 s moves 5 units per second.
+		delta = endOffset / duration;
+	}
+}
