@@ -850,7 +850,7 @@ public class GameControl : MonoBehaviour {
 					if (coins >= 50 && coins < 100 && prevFeature != "SmashStars") {
 						nextWeightedList.Add("SmashStars");
 					}
-					if (coinDoubler == false && eStore.ready && prevFeature != "CoinDoublerActive") {
+					if (coinDoubler == false && eIAP.ready && prevFeature != "CoinDoublerActive") {
 						nextWeightedList.Add("CoinDoublerActive");
 					}
 					if (eBonusTimer.MinutesToGo() != "0:00" && prevFeature != "SmashTime") {
