@@ -136,6 +136,7 @@ public static class Scene {
 		Label(t, "top", "top");
 		Label(t, "version", "version");
 		Label(t, "press_to_dash", "press_to_dash");
+		Label(t, "title", "title");
 		Buttons(t, "Start", "Settings", "Inventory", "FreeCoins", "MoreGames", "FriendCoins");
 		Child(t, "Start").AddComponent<Image>();
 		PulseColor pulseColor = Child(t, "Start").AddComponent<PulseColor>();
@@ -181,7 +182,6 @@ public static class Scene {
 		Add(t, "Score", typeof(Text), typeof(ScoreUI));
 		Buttons(t, "Restart", "Feature", "Inventory", "Settings", "FreeCoins", "Leaderboard", "MoreGames", "FriendCoins");
 		Child(t, "Feature").AddComponent<Pulse>();
-		t.gameObject.AddComponent<GameOverShow>().objectsToShow = new[] { Child(t, "Feature") };
 		Add(t, "Replay", typeof(eButton), typeof(Text)).AddComponent<DataUI>().data = "replay_button";
 		Add(t, "Promo", typeof(Image), typeof(PromoImage));
 
@@ -227,7 +227,8 @@ public static class Scene {
 		inventory.flash = Add(t, "Flash", typeof(Image));
 		inventory.unlockedTextures = new[] { new Texture2D { name = "unlockedSelected" }, new Texture2D { name = "unlocked" } };
 		inventory.lockedTextures = new[] { new Texture2D { name = "lockedSelected" }, new Texture2D { name = "locked" } };
-		Buttons(t, "Back");
+		Buttons(t, "RewardTheme", "Restart", "Back");
+		t.gameObject.AddComponent<GameOverShow>().objectsToShow = new[] { Child(t, "Restart") };
 
 		foreach (string name in new[] { "Unlock", "UnlockCoins" }) {
 			t = panel[name];

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -11,7 +12,20 @@ public class Play {
 	public readonly string folder = Directory.CreateTempSubdirectory("game").FullName;
 	public string output;
 
-	public Play Run (params string[] commands) {
+	/// <summary>A round with the tutorial off, to GameOver at 4 points.</summary>
+	public static readonly string[] Round = { "tap Settings", "tap TutorialToggle", "tap Back", "tap Start", "wait 15" };
+	/// <summary>From Settings, Restore with c held: the Cheat panel.</summary>
+	public static readonly string[] Cheats = { "press c", "tap Restore", "release c" };
+
+	/// <summary>
+	/// Plays the commands, given one by one or in arrays, in a new run of the game in this folder.
+	/// </summary>
+	public Play Run (params object[] parts) {
+		List<string> commands = new List<string>();
+		foreach (object part in parts) {
+			if (part is string[] many) commands.AddRange(many);
+			else commands.Add((string)part);
+		}
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll")) {
 			WorkingDirectory = folder, RedirectStandardInput = true, RedirectStandardOutput = true
 		};
