@@ -146,9 +146,25 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void MoreGamesAsksTheAdService () {
-		Play play = new Play().Run("tap MoreGames");
+	public void MoreGamesAsksTheAdServiceAndRateUsOpensTheRatingPage () {
+		string[] featureAgain = new string[14];
+		for (int n = 0; n < 14; n++) featureAgain[n] = n % 2 == 0 ? "tap Settings" : "tap Back";
+		Play play = new Play().Run("tap MoreGames", Play.Steer("WWPWWRPRWPWRPWWWRWPWWRWPWRWWWWPWWWRWPWR"), "wait 60", featureAgain, "show", "tap Feature");
 		Assert.Contains("> tap MoreGames\nAds: more games requested", play.output);
+		Assert.Contains("scoreFinal \"Score: 25\\nBest: 25\"", play.Screen());
+		Assert.Contains("feature \"RateUsActive\"", play.Screen());
+		Assert.Contains("> tap Feature\nOpen URL: https://", play.output);
+		Assert.Contains("rated_0.1\tint\t1", play.Prefs);
+	}
+
+	[Fact]
+	public void HundredPointsUnlockCenturionAtTheEndOfTheRound () {
+		Play play = new Play().Run(Play.Steer("WPRPWWWRWWPWWWWWWRWPWRWWWPWWRWPWWRPRPWWWRWPWRWPWRWPWRPWRWPWWWWRPWWRPRPWWW"), "show", "release mouse", "wait 60", "show");
+		Assert.Contains("score \"101\"", play.Screen(0));
+		Assert.Contains("collectmessage \"Centurion!\"", play.Screen(0));
+		Assert.Contains("Inventory\n  Caption \"Characters\"\n  coins \"6\"\n  Name \"Centurion\"\n  Buy\n    Sign [play]", play.Screen());
+		Assert.Contains("  StarBurst\n", play.Screen());
+		Assert.Contains("theme_Centurion\tint\t1", play.Prefs);
 	}
 
 	[Fact]

@@ -18,6 +18,18 @@ public class Play {
 	public static readonly string[] Cheats = { "press c", "tap Restore", "release c" };
 
 	/// <summary>
+	/// A round with the tutorial off, steered step by step: W waits, P presses (dashes), R releases.
+	/// </summary>
+	public static string[] Steer (string steps) {
+		List<string> commands = new List<string> { "tap Settings", "tap TutorialToggle", "tap Back", "tap Start" };
+		foreach (char step in steps) {
+			if (step != 'W') commands.Add(step == 'P' ? "press mouse" : "release mouse");
+			commands.Add(step == 'W' ? "wait 0.4" : "wait 0.3");
+		}
+		return commands.ToArray();
+	}
+
+	/// <summary>
 	/// Plays the commands, given one by one or in arrays, in a new run of the game in this folder.
 	/// </summary>
 	public Play Run (params object[] parts) {
