@@ -149,7 +149,7 @@ public class JobTests {
 	public void MoreGamesAsksTheAdServiceAndRateUsOpensTheRatingPage () {
 		string[] featureAgain = new string[14];
 		for (int n = 0; n < 14; n++) featureAgain[n] = n % 2 == 0 ? "tap Settings" : "tap Back";
-		Play play = new Play().Run("tap MoreGames", Play.Steer("WWPWWRPRWPWRPWWWRWPWWRWPWRWWWWPWWWRWPWR"), "wait 60", featureAgain, "show", "tap Feature");
+		Play play = new Play().Run("tap MoreGames", Play.TutorialOff, "tap Start", Play.Steer("WWPWWRPRWPWRPWWWRWPWWRWPWRWWWWPWWWRWPWR"), "wait 60", featureAgain, "show", "tap Feature");
 		Assert.Contains("> tap MoreGames\nAds: more games requested", play.output);
 		Assert.Contains("scoreFinal \"Score: 25\\nBest: 25\"", play.Screen());
 		Assert.Contains("feature \"RateUsActive\"", play.Screen());
@@ -157,9 +157,11 @@ public class JobTests {
 		Assert.Contains("rated_0.1\tint\t1", play.Prefs);
 	}
 
+	const string HundredPoints = "WPRPWWWRWWPWWWWWWRWPWRWWWPWWRWPWWRPRPWWWRWPWRWPWRWPWRPWRWPWWWWRPWWRPRPWWW";
+
 	[Fact]
 	public void HundredPointsUnlockCenturionAtTheEndOfTheRound () {
-		Play play = new Play().Run(Play.Steer("WPRPWWWRWWPWWWWWWRWPWRWWWPWWRWPWWRPRPWWWRWPWRWPWRWPWRPWRWPWWWWRPWWRPRPWWW"), "show", "release mouse", "wait 60", "show");
+		Play play = new Play().Run(Play.TutorialOff, "tap Start", Play.Steer(HundredPoints), "show", "release mouse", "wait 60", "show");
 		Assert.Contains("score \"101\"", play.Screen(0));
 		Assert.Contains("collectmessage \"Centurion!\"", play.Screen(0));
 		Assert.Contains("Inventory\n  Caption \"Characters\"\n  coins \"6\"\n  Name \"Centurion\"\n  Buy\n    Sign [play]", play.Screen());
@@ -178,5 +180,16 @@ public class JobTests {
 		Assert.Contains("rewardAmount \"30\"", play.Screen(2));
 		Assert.Contains("\nGameOver\n", play.Screen(3));
 		Assert.Contains("\nTutorialQuestion\n", play.Screen(4));
+	}
+
+	[Fact]
+	public void SecondEggUnlocksBunnyAtTheEndOfTheRound () {
+		Play play = new Play();
+		File.WriteAllText(Path.Combine(play.folder, "PlayerPrefs.txt"), "specialeggs\tint\t1\n");
+		play.Run(Play.TutorialOff, "tap Start", Play.Steer(HundredPoints.Substring(0, 20)), "show", Play.Steer(HundredPoints.Substring(20)), "release mouse", "wait 60", "show");
+		Assert.Contains("collectmessage \"2/2 eggs\"", play.Screen(0));
+		Assert.Contains("Inventory\n  Caption \"Characters\"\n  coins \"6\"\n  Name \"Bunny\"\n  Buy\n    Sign [play]", play.Screen());
+		Assert.Contains("theme_Bunny\tint\t1", play.Prefs);
+		Assert.Contains("specialeggs\tint\t0", play.Prefs);
 	}
 }

@@ -12,16 +12,17 @@ public class Play {
 	public readonly string folder = Directory.CreateTempSubdirectory("game").FullName;
 	public string output;
 
+	public static readonly string[] TutorialOff = { "tap Settings", "tap TutorialToggle", "tap Back" };
 	/// <summary>A round with the tutorial off, to GameOver at 4 points.</summary>
-	public static readonly string[] Round = { "tap Settings", "tap TutorialToggle", "tap Back", "tap Start", "wait 15" };
+	public static readonly string[] Round = [.. TutorialOff, "tap Start", "wait 15"];
 	/// <summary>From Settings, Restore with c held: the Cheat panel.</summary>
 	public static readonly string[] Cheats = { "press c", "tap Restore", "release c" };
 
 	/// <summary>
-	/// A round with the tutorial off, steered step by step: W waits, P presses (dashes), R releases.
+	/// A round steered step by step: W waits, P presses (dashes), R releases.
 	/// </summary>
 	public static string[] Steer (string steps) {
-		List<string> commands = new List<string> { "tap Settings", "tap TutorialToggle", "tap Back", "tap Start" };
+		List<string> commands = new List<string>();
 		foreach (char step in steps) {
 			if (step != 'W') commands.Add(step == 'P' ? "press mouse" : "release mouse");
 			commands.Add(step == 'W' ? "wait 0.4" : "wait 0.3");
