@@ -109,8 +109,8 @@ namespace UnityEngine {
 			}
 			foreach ((Collider a, Collider b) in current) {
 				if (overlaps.Contains((a, b))) continue;
-				if (a && b) a.gameObject.SendMessage("OnTriggerEnter", b);
-				if (a && b) b.gameObject.SendMessage("OnTriggerEnter", a);
+				if (a && b) a.gameObject.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+				if (a && b) b.gameObject.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
 			}
 			overlaps = current;
 		}
@@ -125,7 +125,7 @@ namespace UnityEngine {
 			sceneBuilders[index]();
 			List<GameObject> all = new List<GameObject>();
 			foreach (GameObject go in roots.ToArray()) Collect(go, all);
-			foreach (GameObject go in all) go.SendMessage("OnLevelWasLoaded", index);
+			foreach (GameObject go in all) go.SendMessage("OnLevelWasLoaded", index, SendMessageOptions.DontRequireReceiver);
 		}
 
 		internal static void Collect (GameObject go, List<GameObject> all) {
@@ -250,7 +250,15 @@ namespace UnityEngine {
 		/// Calls every method of that name, public or not, with no parameter or one, on the component.
 		/// </summary>
 		internal static object Call (Component target, string name, object value) {
-			Type type = target.GetType();
+			object result = null;
+			foreach (MethodInfo m in Methods(target.GetType(), name)) {
+				object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
+				Guard(() => result = m.Invoke(target, args));
+			}
+			return result;
+		}
+
+		internal static MethodInfo[] Methods (Type type, string name) {
 			if (!methods.TryGetValue((type, name), out MethodInfo[] found)) {
 				List<MethodInfo> list = new List<MethodInfo>();
 				for (Type t = type; t != null && t != typeof(Object); t = t.BaseType) {
@@ -261,12 +269,7 @@ namespace UnityEngine {
 				found = list.ToArray();
 				methods[(type, name)] = found;
 			}
-			object result = null;
-			foreach (MethodInfo m in found) {
-				object[] args = m.GetParameters().Length == 0 ? null : new[] { value };
-				Guard(() => result = m.Invoke(target, args));
-			}
-			return result;
+			return found;
 		}
 	}
 }

@@ -130,6 +130,9 @@ namespace UnityEngine {
 
 		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			if (!activeInHierarchy) return;
+			if (options == SendMessageOptions.RequireReceiver && !components.Exists(c => Engine.Methods(c.GetType(), methodName).Length > 0)) {
+				Debug.LogWarning("SendMessage " + methodName + " has no receiver!");
+			}
 			foreach (Component c in components.ToArray()) Engine.Call(c, methodName, value);
 		}
 
@@ -140,7 +143,7 @@ namespace UnityEngine {
 		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			List<GameObject> all = new List<GameObject>();
 			Engine.Collect(this, all);
-			foreach (GameObject go in all) go.SendMessage(methodName, value, options);
+			foreach (GameObject go in all) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public void BroadcastMessage (string methodName, SendMessageOptions options) {
