@@ -197,7 +197,7 @@ namespace UnityEngine {
 			foreach ((Component from, Component to) in pairs) {
 				for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-						if (f.FieldType == typeof(List<Transform>) && t == typeof(Transform) || f.Name == "parentTransform") continue;
+						if (t == typeof(Transform) && (f.Name == "children" || f.Name == "parentTransform")) continue;
 						f.SetValue(to, Remap(f.GetValue(from), map));
 					}
 				}
