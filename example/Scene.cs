@@ -29,8 +29,11 @@ public static class Scene {
 		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
-	static GameObject Label (Transform parent, string name, string data) {
-		GameObject go = Add(parent, name, typeof(Text));
+	/// <summary>
+	/// A text showing one of GameControl's values, named after it.
+	/// </summary>
+	static GameObject Label (Transform parent, string data) {
+		GameObject go = Add(parent, data, typeof(Text));
 		go.AddComponent<DataUI>().data = data;
 		return go;
 	}
@@ -133,10 +136,10 @@ public static class Scene {
 		foreach (string name in Panels) panel[name] = Add(menu.transform, name).transform;
 
 		Transform t = panel["Title"];
-		Label(t, "top", "top");
-		Label(t, "version", "version");
-		Label(t, "press_to_dash", "press_to_dash");
-		Label(t, "title", "title");
+		Label(t, "top");
+		Label(t, "version");
+		Label(t, "press_to_dash");
+		Label(t, "title");
 		Buttons(t, "Start", "Settings", "Inventory", "FreeCoins", "MoreGames", "FriendCoins");
 		Child(t, "Start").AddComponent<Image>();
 		PulseColor pulseColor = Child(t, "Start").AddComponent<PulseColor>();
@@ -158,7 +161,7 @@ public static class Scene {
 		foreach (GameObject b in social.buttons) b.transform.localPosition = new Vector3(0, 60 * ++slot, 0);
 
 		t = panel["Game"];
-		foreach (string data in new[] { "score", "bonus", "coins", "collectmessage", "tutorialHint" }) Label(t, data, data);
+		foreach (string data in new[] { "score", "bonus", "coins", "collectmessage", "tutorialHint" }) Label(t, data);
 
 		t = panel["Main"];
 		GameObject hint = Caption(t, "press_to_dash");
@@ -176,9 +179,9 @@ public static class Scene {
 
 		t = panel["GameOver"];
 		Caption(t, "game_over");
-		Label(t, "scoreFinal", "scoreFinal").AddComponent<SlideIn>();
-		Label(t, "top", "top");
-		Label(t, "feature", "feature");
+		Label(t, "scoreFinal").AddComponent<SlideIn>();
+		Label(t, "top");
+		Label(t, "feature");
 		Add(t, "Score", typeof(Text), typeof(ScoreUI));
 		Buttons(t, "Restart", "Feature", "Inventory", "Settings", "FreeCoins", "Leaderboard", "MoreGames", "FriendCoins");
 		Child(t, "Feature").AddComponent<Pulse>();
@@ -209,7 +212,7 @@ public static class Scene {
 		t = panel["Inventory"];
 		inventory = t.gameObject.AddComponent<Inventory>();
 		Caption(t, "characters");
-		Label(t, "coins", "coins");
+		Label(t, "coins");
 		inventory.iconCamera = iconCamera;
 		inventory.iconParent = icons;
 		inventory.iconOffset = 3;
@@ -233,7 +236,7 @@ public static class Scene {
 		foreach (string name in new[] { "Unlock", "UnlockCoins" }) {
 			t = panel[name];
 			Caption(t, name == "Unlock" ? "open_chest" : "free_chest");
-			Label(t, name == "Unlock" ? "coinsNeeded" : "timeLeft", name == "Unlock" ? "coinsNeeded" : "timeLeft");
+			Label(t, name == "Unlock" ? "coinsNeeded" : "timeLeft");
 			OpenTreasure treasure = t.gameObject.AddComponent<OpenTreasure>();
 			GameObject chest = Add(t, "Chest", typeof(RectTransform), typeof(Image));
 			wired[chest] = treasure.Open;
@@ -248,22 +251,22 @@ public static class Scene {
 		}
 
 		Caption(panel["RewardCoins"], "you_got");
-		Label(panel["RewardCoins"], "rewardAmount", "rewardAmount");
+		Label(panel["RewardCoins"], "rewardAmount");
 		Buttons(panel["RewardCoins"], "Back");
 
 		Caption(panel["RewardTheme"], "new_character");
 		Add(panel["RewardTheme"], "RewardIcon", typeof(RewardIcon));
-		Label(panel["RewardTheme"], "themeName", "themeName");
+		Label(panel["RewardTheme"], "themeName");
 		Buttons(panel["RewardTheme"], "Back");
 
 		Add(panel["FadeOut"], "Wipe", typeof(Image));
 
-		Label(panel["Cheat"], "cheats", "cheats");
-		Label(panel["Cheat"], "freebieCount", "freebieCount");
+		Label(panel["Cheat"], "cheats");
+		Label(panel["Cheat"], "freebieCount");
 		Buttons(panel["Cheat"], "CheatToggle", "CheatCoins", "CheatFreebie", "CheatReward", "CheatClear", "Back");
 
 		Caption(panel["FriendCoins"], "friend_coins");
-		Label(panel["FriendCoins"], "friend_desc1", "friend_desc1");
+		Label(panel["FriendCoins"], "friend_desc1");
 		Buttons(panel["FriendCoins"], "Back");
 
 		Add(panel["Crash"], "Message", typeof(Text), typeof(MessageUI));
