@@ -105,7 +105,7 @@ public static class Scene {
 		Transform obstacle = Obstacle(prefabs, "Obstacle1");
 		Transform obstacle2 = Obstacle(prefabs, "Obstacle2");
 		gameControl.coinPrefab = Prefab(prefabs, "Coin", typeof(Scroller), typeof(Coin), typeof(Collider), typeof(Spin));
-		gameControl.specials = new[] { Prefab(prefabs, "boots", typeof(Scroller), typeof(Coin), typeof(Collider)), Prefab(prefabs, "eggs", typeof(Scroller), typeof(Coin), typeof(Collider)) };
+		gameControl.specials = new[] { Prefab(prefabs, "eggs", typeof(Scroller), typeof(Coin), typeof(Collider)), Prefab(prefabs, "boots", typeof(Scroller), typeof(Coin), typeof(Collider)) };
 		foreach (Transform special in gameControl.specials) special.GetComponent<Coin>().special = true;
 
 		Transform themes = Add(root.transform, "Themes").transform;

@@ -185,10 +185,10 @@ public class JobTests {
 	[Fact]
 	public void SecondEggUnlocksBunnyAtTheEndOfTheRound () {
 		Play play = new Play();
-		File.WriteAllText(Path.Combine(play.folder, "PlayerPrefs.txt"), "specialeggs\tint\t1\n");
-		play.Run(Play.TutorialOff, "tap Start", Play.Steer(HundredPoints.Substring(0, 20)), "show", Play.Steer(HundredPoints.Substring(20)), "release mouse", "wait 60", "show");
+		File.WriteAllText(Path.Combine(play.folder, "PlayerPrefs.txt"), "specialeggs\tint\t1\nspecialboots\tint\t2\n");
+		play.Run(Play.TutorialOff, "tap Start", Play.Steer("PWRWWWWPWPWRRRWPPWPPWRWWWRPWWWPWWRWPPWRWWRPRPRPPWRWPWWWRWRWPPRWRWPWRWPWPRWRWPWWWW"), "show", "release mouse", "wait 60", "show");
 		Assert.Contains("collectmessage \"2/2 eggs\"", play.Screen(0));
-		Assert.Contains("Inventory\n  Caption \"Characters\"\n  coins \"6\"\n  Name \"Bunny\"\n  Buy\n    Sign [play]", play.Screen());
+		Assert.Contains("Inventory\n  Caption \"Characters\"\n  coins \"4\"\n  Name \"Bunny\"\n  Buy\n    Sign [play]", play.Screen());
 		Assert.Contains("theme_Bunny\tint\t1", play.Prefs);
 		Assert.Contains("specialeggs\tint\t0", play.Prefs);
 	}
