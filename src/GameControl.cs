@@ -928,7 +928,7 @@ public class GameControl : MonoBehaviour {
 
 	public void CheatFreebieIncr(int howMuch) {
 		int freeVideoCount = PlayerPrefs.GetInt("freebieCount", 0);
-		PlayerPrefs.SetInt("freebieCount", freeVideoCount + 1);
+		PlayerPrefs.SetInt("freebieCount", freeVideoCount + howMuch);
 		RefreshUI();
 	}
 

@@ -13,14 +13,20 @@ public class PingPong : MonoBehaviour {
 		startPos = transform.position;
 		endPos = startPos + endOffset;
 		state = "ready";
+		OnEnable();
 	}
 	
 	void Update () {
 		transform.position += delta * Time.deltaTime;
+		// Turns back at the end it is heading for, so it swings between startPos and endPos.
+		Vector3 target = Vector3.Dot(delta, endOffset) > 0 ? endPos : startPos;
+		if (Vector3.Dot(target - transform.position, delta) <= 0) {
+			delta = -delta;
+		}
 	}
 	
 	void OnEnable () {
-		// Skips the first enable, which Unity runs before Start records startPos.
+		// Skips the first enable, which Unity runs before Start records startPos; Start runs it then.
 		if (state == "initialize") {
 			return;
 		}

@@ -29,7 +29,7 @@ public class Scroller : MonoBehaviour {
 		moveVector = new Vector3(direction * sideSpeed, 0, 0);
 		// Flip the sprite 180 if the camera is upside down.
 		float euler = 0.0f;
-		if (Mathf.DeltaAngle(Camera.main.transform.eulerAngles.z, 180.0f) < 5.0f) {
+		if (Mathf.Abs(Mathf.DeltaAngle(Camera.main.transform.eulerAngles.z, 180.0f)) < 5.0f) {
 			euler = 180.0f;
 		}
 		if (noFlip) {

@@ -8,6 +8,9 @@ public class Trail : MonoBehaviour {
 	void Awake () {
 		gameControl = (GameControl)FindObjectOfType(typeof(GameControl));
 		mySystem = gameObject.GetComponent<ParticleSystem>();
+	}
+	
+	void OnEnable () {
 		gameControl.dashListener += new GameControl.DashListener(DashingChanged);
 	}
 	

@@ -52,10 +52,10 @@ public class EffectsTests {
 	}
 
 	[Fact]
-	public void TutorialFingerMovesOnceTheTutorialShowsAgain () {
+	public void TutorialFingerSwingsFromItsFirstShowing () {
 		Play play = new Play().Run("tap Start", "wait 1", "tap TutorialYes", "inspect Finger", "wait 1", "inspect Finger", "wait 1", "inspect Finger");
-		Assert.Contains("Finger: position (0.00, 0.00, 0.00)", play.output);
+		Assert.DoesNotContain("Finger: position (0.00, 0.00, 0.00)", play.output);
 		Assert.Contains("Finger: position (0.00, -3.33, 0.00)", play.output);
-		Assert.Contains("Finger: position (0.00, -43.33, 0.00)", play.output);
+		Assert.Contains("Finger: position (0.00, -36.67, 0.00)", play.output);
 	}
 }
