@@ -485,11 +485,11 @@ public class GameControl : MonoBehaviour {
 	void OnLevelWasLoaded(int level)	{
 		Theme nextTheme = themes[themeID];
 		playerPrefab = nextTheme.player;
-		Transform nextPrefab = (Transform)Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
+		Transform nextPrefab = Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
 		nextPrefab.position = Vector3.zero;
 		
 		backgroundPrefab = nextTheme.background;
-		nextPrefab = (Transform) Instantiate(backgroundPrefab, Vector3.zero, Quaternion.identity);
+		nextPrefab = Instantiate(backgroundPrefab, Vector3.zero, Quaternion.identity);
 		nextPrefab.position = Vector3.zero;
 		
 		if (UnityEngine.Random.Range(0, 2) == 1) {
@@ -536,7 +536,7 @@ public class GameControl : MonoBehaviour {
 
 		coinGOs = new GameObject[poolSize];
 		for(int n = 0;n < coinGOs.Length;n++){
-			Transform instance = (Transform) Instantiate(coinPrefab, new Vector3(0,8, 0), Quaternion.identity);
+			Transform instance = Instantiate(coinPrefab, new Vector3(0,8, 0), Quaternion.identity);
 			if (instance) {
 				instance.name = "Coin" + n;
 				coinGOs[n] = instance.gameObject;
@@ -545,7 +545,7 @@ public class GameControl : MonoBehaviour {
 
 		specialGOs = new GameObject[specials.Length];
 		for(int n = 0;n < specialGOs.Length;n++){
-			Transform instance = (Transform) Instantiate(specials[n], new Vector3(0,8, 0), Quaternion.identity);
+			Transform instance = Instantiate(specials[n], new Vector3(0,8, 0), Quaternion.identity);
 			if (instance) {
 				instance.name = specials[n].name;
 				specialGOs[n] = instance.gameObject;
@@ -556,9 +556,9 @@ public class GameControl : MonoBehaviour {
 		for(int q = 0;q < obstacles.Length;q++){
 			Transform instance;
 			if (q < poolSize) {
-				instance = (Transform) Instantiate(obstaclePrefab, new Vector3(0,10, 0), Quaternion.identity);
+				instance = Instantiate(obstaclePrefab, new Vector3(0,10, 0), Quaternion.identity);
 			} else {
-				instance = (Transform) Instantiate(obstacle2Prefab, new Vector3(0,10, 0), Quaternion.identity);
+				instance = Instantiate(obstacle2Prefab, new Vector3(0,10, 0), Quaternion.identity);
 			}
 			if (instance) {
 				instance.name = "OBJ" + q;
@@ -629,7 +629,7 @@ public class GameControl : MonoBehaviour {
 	}
 
 	void ShowCoin(string theName) {
-		float ra = Mathf.Sign((float)UnityEngine.Random.Range(-1, 1)) * 3;
+		float ra = Mathf.Sign(UnityEngine.Random.Range(-1, 1)) * 3;
 
 		bool showCoin = true;
 		int newSpecial = UnityEngine.Random.Range(0, specialGOs.Length);
@@ -1139,7 +1139,7 @@ public class GameControl : MonoBehaviour {
 				} else {
 					ShowCoin(string.Empty);
 				}
-				nextCoinScore = ((int)(Mathf.FloorToInt((score + 2) / 10f))) * 10 + 8;
+				nextCoinScore = Mathf.FloorToInt((score + 2) / 10f) * 10 + 8;
 			} else {
 				FriendCoinCheck();
 			}
@@ -1371,7 +1371,7 @@ public class GameControl : MonoBehaviour {
 	}
 
 	public void RewardBonus(int howMuch) {
-		rewardAmount = ((int) (howMuch)) * friendBonus;
+		rewardAmount = howMuch * friendBonus;
 		AddCoin(rewardAmount);
 		if (rewardSound) SoundPlay(rewardSound);
 		gameObject.BroadcastMessage("DoAction", "RewardCoins", SendMessageOptions.DontRequireReceiver);

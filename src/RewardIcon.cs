@@ -25,7 +25,7 @@ public class RewardIcon : MonoBehaviour {
 			Destroy(icon.gameObject);
 		}
 		
-		icon = (Transform)Instantiate(gameControl.themes[gameControl.themeID].icon, Vector3.zero, Quaternion.identity);
+		icon = Instantiate(gameControl.themes[gameControl.themeID].icon, Vector3.zero, Quaternion.identity);
 		// Position and scale are reset after parenting so the icon sits centred at unit size.
 		icon.parent = transform;
 		icon.localPosition = Vector3.zero;

@@ -14,7 +14,7 @@ public class UpsellIcon : MonoBehaviour {
 			Destroy(icon.gameObject);
 		}
 		// Clones the upsell theme's icon and replaces any earlier one.
-		icon = (Transform)Instantiate(gameControl.themes[gameControl.upsellID].icon, Vector3.zero, Quaternion.identity);
+		icon = Instantiate(gameControl.themes[gameControl.upsellID].icon, Vector3.zero, Quaternion.identity);
 		// Set after parenting so the values are local: four times the size, turned -90° about Y, 4
 		// units forward.
 		icon.parent = transform;
@@ -29,7 +29,7 @@ public class UpsellIcon : MonoBehaviour {
 		}
 		// Maps the theme name to its index in themes.
 		int order = gameControl.ThemeGetOrder(themeName);
-		icon = (Transform)Instantiate(gameControl.themes[order].icon, Vector3.zero, Quaternion.identity);
+		icon = Instantiate(gameControl.themes[order].icon, Vector3.zero, Quaternion.identity);
 		icon.parent = transform;
 		icon.localScale = new Vector3(4, 4, 4);
 		icon.Rotate(new Vector3(0, -90, 0));
