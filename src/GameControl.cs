@@ -646,7 +646,7 @@ public class GameControl : MonoBehaviour {
 		}
 
 		if (showCoin == true) {
-			for(int n = 0,ln = poolSize;n < ln;n++){
+			for(int n = 0;n < poolSize;n++){
 				if(!coinGOs[n].activeSelf){
 					coinGOs[n].SetActive(true);
 					coinGOs[n].SendMessage("Init", new Vector3(ra, startY + (spacing * .5f), -0.45f), SendMessageOptions.DontRequireReceiver);
@@ -1008,8 +1008,7 @@ public class GameControl : MonoBehaviour {
 				returnString = ePromo.offer;
 			break;
 			case "friendCoins":
-				int randomized = UnityEngine.Random.Range(0, 2);
-				if (randomized == 1) {
+				if (UnityEngine.Random.Range(0, 2) == 1) {
 					returnString = "Friend Coins";
 				} else {
 					returnString = "Invite Friends";
@@ -1280,12 +1279,9 @@ public class GameControl : MonoBehaviour {
 		eSocial.ReportScore(score, "LEADERBOARD_ID");
 
 		eQuests.UpdateQuests();
-		uint incrValue = 1;
-			eQuests.IncrementEvent("EVENT_GAMES_PLAYED_ID", incrValue);
-			incrValue = (uint) score;
-			eQuests.IncrementEvent("EVENT_POINTS_SCORED_ID", incrValue);
-		incrValue = (uint) (coins - startCoins);
-		eQuests.IncrementEvent("EVENT_COINS_COLLECTED_ID", incrValue);
+		eQuests.IncrementEvent("EVENT_GAMES_PLAYED_ID", 1);
+		eQuests.IncrementEvent("EVENT_POINTS_SCORED_ID", (uint) score);
+		eQuests.IncrementEvent("EVENT_COINS_COLLECTED_ID", (uint) (coins - startCoins));
 		
 		RefreshUI();
 		Invoke("GameOverMenu", 2f);
