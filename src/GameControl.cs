@@ -267,8 +267,8 @@ public class GameControl : MonoBehaviour {
 		RefreshUI();
 	}
 
-	void onStoreFailed(string buyID) {
-    	if (debug) Debug.Log("GAMECONTROL: eIAP purchase failed: " + buyID);
+	void onStoreFailed(string buyStoreID) {
+    	if (debug) Debug.Log("GAMECONTROL: eIAP purchase failed: " + buyStoreID);
 	}
 
 	void onStoreRestore(string restoreID) {
@@ -372,8 +372,8 @@ public class GameControl : MonoBehaviour {
 		int nextID = 1;
 		if (themes[nextID].status != "locked") {
 			int minRandom = 2;
-			int freeVideoCount = PlayerPrefs.GetInt("freebieCount", 0);
-			if (freeVideoCount > 2) {
+			int freebieCount = PlayerPrefs.GetInt("freebieCount", 0);
+			if (freebieCount > 2) {
 				minRandom = 0;
 			}
 			nextID = UnityEngine.Random.Range(minRandom, maxRandom);
@@ -629,7 +629,7 @@ public class GameControl : MonoBehaviour {
 	}
 
 	void ShowCoin(string theName) {
-		float ra = Mathf.Sign(UnityEngine.Random.Range(-1, 1)) * 3;
+		float startX = Mathf.Sign(UnityEngine.Random.Range(-1, 1)) * 3;
 
 		bool showCoin = true;
 		int newSpecial = UnityEngine.Random.Range(0, specialGOs.Length);
@@ -649,7 +649,7 @@ public class GameControl : MonoBehaviour {
 			for(int n = 0;n < poolSize;n++){
 				if(!coinGOs[n].activeSelf){
 					coinGOs[n].SetActive(true);
-					coinGOs[n].SendMessage("Init", new Vector3(ra, startY + (spacing * .5f), -0.45f), SendMessageOptions.DontRequireReceiver);
+					coinGOs[n].SendMessage("Init", new Vector3(startX, startY + (spacing * .5f), -0.45f), SendMessageOptions.DontRequireReceiver);
 					coinGOs[n].SendMessage("Rename", theName, SendMessageOptions.DontRequireReceiver);
 					break;
 				}
@@ -657,7 +657,7 @@ public class GameControl : MonoBehaviour {
 		} else {
 			if (!specialGOs[newSpecial].activeSelf) {
 				specialGOs[newSpecial].SetActive(true);
-				specialGOs[newSpecial].SendMessage("Init", new Vector3(ra, startY + (spacing * .5f), -0.45f), SendMessageOptions.DontRequireReceiver);
+				specialGOs[newSpecial].SendMessage("Init", new Vector3(startX, startY + (spacing * .5f), -0.45f), SendMessageOptions.DontRequireReceiver);
 			}
 		}
 	}
@@ -669,16 +669,16 @@ public class GameControl : MonoBehaviour {
 	void FriendCoinCheck() {
 		if (friendScores.Count == 0) return;
 		
-		string showCoin = string.Empty;
+		string friendName = string.Empty;
 		foreach (KeyValuePair<string,int> kpX in friendScores) {
 			if (kpX.Value <= (score + 2)) {
-				showCoin = kpX.Key;
+				friendName = kpX.Key;
 				break;
 			}
 		}
-		if (showCoin != string.Empty) {
-			ShowCoin(showCoin);
-			friendScores.Remove(showCoin);
+		if (friendName != string.Empty) {
+			ShowCoin(friendName);
+			friendScores.Remove(friendName);
 		}
 	}
 
@@ -777,8 +777,8 @@ public class GameControl : MonoBehaviour {
 			if (rewardSound) SoundPlay(rewardSound);
 			gameObject.BroadcastMessage("DoAction", callBack, SendMessageOptions.DontRequireReceiver);
 		} else if (reward == "freebie") {
-			int freeVideoCount = PlayerPrefs.GetInt("freebieCount", 0);
-			if (freeVideoCount < 2) {
+			int freebieCount = PlayerPrefs.GetInt("freebieCount", 0);
+			if (freebieCount < 2) {
 				rewardAmount = (UnityEngine.Random.Range(10, 13)) * 10;  // 100 to 120
 			} else {
 				rewardAmount = (UnityEngine.Random.Range(6, 11)) * 10;  // 60 to 100
@@ -786,7 +786,7 @@ public class GameControl : MonoBehaviour {
 					rewardAmount = (UnityEngine.Random.Range(10, 15)) * 10; //100 to 140
 				}
 			}
-			PlayerPrefs.SetInt("freebieCount", freeVideoCount + 1);
+			PlayerPrefs.SetInt("freebieCount", freebieCount + 1);
 			if (coinDoubler == true) rewardAmount = rewardAmount * 2;
 			AddCoin(rewardAmount);
 			callBack = "RewardCoins";
@@ -878,15 +878,15 @@ public class GameControl : MonoBehaviour {
 	}
 
 	int RandomLockedID() {
-		List<int> unlockedIDs = new List<int>();
+		List<int> lockedIDs = new List<int>();
 		int nextID = 0;
 		for(int n = 1; n < maxRandom; n++) {
 			if (themes[n].status == "locked") {
-				unlockedIDs.Add(n);
+				lockedIDs.Add(n);
 			}
 		}
-		if (unlockedIDs.Count > 0) { 
-			nextID = unlockedIDs[UnityEngine.Random.Range(0, unlockedIDs.Count)];
+		if (lockedIDs.Count > 0) { 
+			nextID = lockedIDs[UnityEngine.Random.Range(0, lockedIDs.Count)];
 		}
 		return nextID;
 	}
@@ -927,8 +927,8 @@ public class GameControl : MonoBehaviour {
 	}
 
 	public void CheatFreebieIncr(int howMuch) {
-		int freeVideoCount = PlayerPrefs.GetInt("freebieCount", 0);
-		PlayerPrefs.SetInt("freebieCount", freeVideoCount + howMuch);
+		int freebieCount = PlayerPrefs.GetInt("freebieCount", 0);
+		PlayerPrefs.SetInt("freebieCount", freebieCount + howMuch);
 		RefreshUI();
 	}
 
