@@ -15,15 +15,15 @@ public class GameOverShow : MonoBehaviour
     {
         if (this.gameControl.state == "gameover")
         {
-            foreach (GameObject gameObject in this.objectsToShow)
+            foreach (GameObject objectToShow in this.objectsToShow)
             {
-                gameObject.SetActive(true);
+                objectToShow.SetActive(true);
             }
             return;
         }
-        foreach (GameObject gameObject2 in this.objectsToShow)
+        foreach (GameObject objectToShow in this.objectsToShow)
         {
-            gameObject2.SetActive(false);
+            objectToShow.SetActive(false);
         }
     }
 

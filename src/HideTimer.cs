@@ -12,17 +12,17 @@ public class HideTimer : MonoBehaviour
 
     private void OnEnable()
     {
-        foreach (UnityEngine.GameObject gameObject in this.hide)
+        foreach (GameObject objectToHide in this.hide)
         {
-            gameObject.SetActive(true);
+            objectToHide.SetActive(true);
         }
         if (this.hideAfterSeconds != 0f)
         {
             base.Invoke("Hide", this.hideAfterSeconds);
         }
-        foreach (UnityEngine.GameObject gameObject2 in this.show)
+        foreach (GameObject objectToShow in this.show)
         {
-            gameObject2.SetActive(false);
+            objectToShow.SetActive(false);
         }
         if (this.showAfterSeconds != 0f)
         {
@@ -38,17 +38,17 @@ public class HideTimer : MonoBehaviour
 
     private void Hide()
     {
-        foreach (UnityEngine.GameObject gameObject in this.hide)
+        foreach (GameObject objectToHide in this.hide)
         {
-            gameObject.SetActive(false);
+            objectToHide.SetActive(false);
         }
     }
 
     private void Show()
     {
-        foreach (UnityEngine.GameObject gameObject in this.show)
+        foreach (GameObject objectToShow in this.show)
         {
-            gameObject.SetActive(true);
+            objectToShow.SetActive(true);
         }
     }
 }

@@ -32,8 +32,8 @@ public class Icon : MonoBehaviour
 
     private void Awake()
     {
-        MeshRenderer componentInChildren = base.gameObject.GetComponentInChildren<MeshRenderer>();
-        this.baseMaterial = componentInChildren.material;
+        MeshRenderer meshRenderer = base.gameObject.GetComponentInChildren<MeshRenderer>();
+        this.baseMaterial = meshRenderer.material;
         if (this.zoom)
         {
             this.restAngle = new Vector3(0f, 40f, 0f);

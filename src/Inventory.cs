@@ -74,22 +74,22 @@ public class Inventory : MonoBehaviour, IDragHandler, IEventSystemHandler, IBegi
         int index = 0;
         foreach (Theme theme in this.gameControl.themes)
         {
-            Transform transform = UnityEngine.Object.Instantiate(theme.icon, Vector3.zero, Quaternion.identity);
-            transform.gameObject.AddComponent<Icon>();
-            transform.name = theme.id;
-            transform.parent = this.iconParent;
-            Vector3 vector = this.iconBasePosition + new Vector3(index * this.iconOffset, 0f, 0f);
-            transform.gameObject.SendMessage("SetPosition", vector, SendMessageOptions.DontRequireReceiver);
+            Transform icon = UnityEngine.Object.Instantiate(theme.icon, Vector3.zero, Quaternion.identity);
+            icon.gameObject.AddComponent<Icon>();
+            icon.name = theme.id;
+            icon.parent = this.iconParent;
+            Vector3 iconPosition = this.iconBasePosition + new Vector3(index * this.iconOffset, 0f, 0f);
+            icon.gameObject.SendMessage("SetPosition", iconPosition, SendMessageOptions.DontRequireReceiver);
             if (theme.status == "locked")
             {
-                transform.gameObject.SendMessage("Lock", this.lockedTextures, SendMessageOptions.DontRequireReceiver);
+                icon.gameObject.SendMessage("Lock", this.lockedTextures, SendMessageOptions.DontRequireReceiver);
             }
             else
             {
-                transform.gameObject.SendMessage("Unlock", this.unlockedTextures, SendMessageOptions.DontRequireReceiver);
+                icon.gameObject.SendMessage("Unlock", this.unlockedTextures, SendMessageOptions.DontRequireReceiver);
             }
-            this.icons[index] = transform;
-            this.maxX = vector.x;
+            this.icons[index] = icon;
+            this.maxX = iconPosition.x;
             index++;
         }
     }
@@ -152,9 +152,9 @@ public class Inventory : MonoBehaviour, IDragHandler, IEventSystemHandler, IBegi
 
     public void OnDrag(PointerEventData data)
     {
-        Vector3 vector = this.iconCamera.ScreenToWorldPoint(new Vector3(data.position.x, data.position.y, this.screenPoint.z));
-        this.lastDelta = vector.x + this.offset.x - this.iconParent.position.x;
-        this.iconParent.position = new Vector3(vector.x + this.offset.x, this.iconParent.position.y, this.iconParent.position.z);
+        Vector3 worldPoint = this.iconCamera.ScreenToWorldPoint(new Vector3(data.position.x, data.position.y, this.screenPoint.z));
+        this.lastDelta = worldPoint.x + this.offset.x - this.iconParent.position.x;
+        this.iconParent.position = new Vector3(worldPoint.x + this.offset.x, this.iconParent.position.y, this.iconParent.position.z);
     }
 
     public void OnEndDrag(PointerEventData data)

@@ -47,22 +47,22 @@ public class Menu : MonoBehaviour
 
     private void Awake()
     {
-        foreach (Transform transform in base.transform)
+        foreach (Transform menu in base.transform)
         {
-            this.menus.Add(transform);
-            if (transform.name == "Title")
+            this.menus.Add(menu);
+            if (menu.name == "Title")
             {
-                transform.gameObject.SetActive(true);
+                menu.gameObject.SetActive(true);
                 this.currentMenu = "Title";
                 this.history.Add(this.currentMenu);
             }
-            else if (transform.name == "Game")
+            else if (menu.name == "Game")
             {
-                transform.gameObject.SetActive(true);
+                menu.gameObject.SetActive(true);
             }
             else
             {
-                transform.gameObject.SetActive(false);
+                menu.gameObject.SetActive(false);
             }
         }
         this.gameControl = (GameControl)FindObjectOfType(typeof(GameControl));
@@ -397,25 +397,25 @@ public class Menu : MonoBehaviour
 
     private void MenuBack()
     {
-        string text = "GameOver";
+        string newMenu = "GameOver";
         if (this.history.Count > 0)
         {
-            text = string.Empty + this.history[this.history.Count - 1];
+            newMenu = string.Empty + this.history[this.history.Count - 1];
             this.history.RemoveAt(this.history.Count - 1);
         }
-        Debug.Log("currentMenu: " + this.currentMenu + ", newMenu: " + text);
+        Debug.Log("currentMenu: " + this.currentMenu + ", newMenu: " + newMenu);
         if (this.currentMenu == "GameOver" || this.currentMenu == "Title")
         {
             this.gameControl.QuitGame();
             return;
         }
-        if (text == "GameOver")
+        if (newMenu == "GameOver")
         {
             this.gameControl.FeatureChoose();
         }
-        if (text != this.currentMenu)
+        if (newMenu != this.currentMenu)
         {
-            this.MenuShow(text);
+            this.MenuShow(newMenu);
         }
     }
 
